@@ -61,7 +61,7 @@ namespace InletClassLibrary
 			InletInformation inletInfo = new InletInformation();
 
 			// check that there is at least one acqu file
-			return methodBlobs.Dic.Count >= 1 || true;
+			return methodBlobs.Dic.Count >= 1;
 		}
 
 		#endregion
@@ -82,9 +82,8 @@ namespace InletClassLibrary
 			{
 				MethodBlobsDataRow r = kvp.Value as MethodBlobsDataRow;
 				StringBuilder s = new StringBuilder();
-				// This path must stay in step with the one built in CreateMethodFiles. Note that
-				// the folder name here is "AcquDb" but there it is "AcquDB".
-				s.AppendFormat(@"{0}\AcquDb\{1}.{2}", projectName, baseName, r.Extension);
+				// This path must stay in step with the one built in CreateMethodFiles.
+				s.AppendFormat(@"{0}\AcquDB\{1}.{2}", projectName, baseName, r.Extension);
 				filenames.Add( s.ToString() );
 			}
 
