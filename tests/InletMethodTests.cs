@@ -85,8 +85,9 @@ namespace InletClassLibrary.Tests
 		public void CreateMethodFilesWritesTheListedFiles()
 		{
 			MethodsDataRow methodRow = new MethodsDataRow { Summary = "Gradient" };
-			string message = InletMethod.CreateMethodFiles(folder, "run1", methodRow, Blobs(2));
-			string[] filenames = InletMethod.GetListOfFilenames(folder, "run1", methodRow, Blobs(2));
+			MethodBlobsDataset methodBlobs = Blobs(2);
+			string message = InletMethod.CreateMethodFiles(folder, "run1", methodRow, methodBlobs);
+			string[] filenames = InletMethod.GetListOfFilenames(folder, "run1", methodRow, methodBlobs);
 
 			Assert.Equal("Gradient" + Environment.NewLine + "Acquisition files written: run1.raw, run1.inf\n", message);
 			Assert.Equal(new[] { folder + @"\AcquDB\run1.raw", folder + @"\AcquDB\run1.inf" }, filenames);
