@@ -133,7 +133,7 @@ namespace InletClassLibrary
 
 					// Blobs are stored as hexadecimal text and turned back into raw bytes before
 					// they are written.
-					byte[] buffer = Hexadecimal.StringToBinary( (r.Blob) );
+					byte[] buffer = Hexadecimal.StringToBinary( r.Blob );
 
 					// open the file and write the reconstructed data
 					FileStream stream = File.Create(filename);
